@@ -14,7 +14,7 @@ namespace UnityEngine
         public static float timeScale = 1;
     }
 
-    public enum KeyCode { A, D, E, G, H, M, N, Q, R, S }
+    public enum KeyCode { A, D, G, H }
 
     public static class Input
     {
@@ -30,7 +30,7 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
     }
 
-    public enum RuntimePlatform { LinuxPlayer, OSXPlayer, IPhonePlayer, Android }
+    public enum RuntimePlatform { LinuxPlayer, OSXPlayer, IPhonePlayer }
 
     public static class Application
     {

@@ -197,7 +197,9 @@ public class CraftTests : SceneTest
         Assert.Equal(100, door.motor.maxMotorTorque);
         Assert.Equal(10, Motor(b.door[1]));
         Assert.True(b.doorOpenSFXObj.activeSelf);
-        Engine.Run(3.1f);
+        Engine.Run(1);
+        Assert.Equal(-10, door.motor.motorSpeed);
+        Engine.Run(2.1f);
         Engine.Release("h");
         Assert.Equal(10, door.motor.motorSpeed);
         Assert.Equal(3000, door.motor.maxMotorTorque);
