@@ -67,11 +67,14 @@ public class LevelTests : SceneTest
         Load();
         Engine.Run(1);
         Assert.True(GM.controlsActive);
+        GameObject landerControls = Find("Controls").transform.GetChild(0).gameObject;
+        Assert.True(landerControls.activeSelf);
         Hold("s", 1);
         Assert.InRange(Find("FuelBar").transform.localScale.x, 0.45f, 0.55f);
         Hold("s", 1.2f);
         Assert.Equal(0, GM.fuel);
         Assert.False(GM.controlsActive);
+        Assert.False(landerControls.activeSelf);
         Engine.Run(3.5f);
         Assert.False(GM.gameFailedObj.activeSelf);
         Engine.Run(0.6f);

@@ -101,6 +101,7 @@ public class SceneryTests : SceneTest
         Find("Lander").transform.position = At(80, 12);
         Get<Rigidbody2D>("Lander").velocity = new Vector2(0, 0.2f);
         Engine.Run(0.5f);
+        Assert.Equal(180, radar.transform.rotation.eulerAngles.z, 0);
         Find("Lander").transform.position = At(80, 5);
         Engine.Run(0.2f);
         Assert.True(GM.controlsActive);
