@@ -94,7 +94,7 @@ namespace UnityEngine
             {
                 if (!active)
                 {
-                    coroutines.RemoveAll(c => c.owner == m && (c.done = true));
+                    StopCoroutines(m);
                     if (m.awoken && m.enabled) Call(m, "OnDisable");
                 }
                 else if (!m.awoken) { if (stepping) Wake(m); }
@@ -104,9 +104,15 @@ namespace UnityEngine
 
         static void Collect(GameObject o, List<MonoBehaviour> found)
         {
-            found.AddRange(behaviours.Where(m => m.gameObject == o));
+            found.AddRange(o.components.OfType<MonoBehaviour>());
             foreach (Transform t in o.transform.children.ToArray())
                 if (t.gameObject.activeSelf) Collect(t.gameObject, found);
+        }
+
+        static void StopCoroutines(MonoBehaviour m)
+        {
+            foreach (Coroutine c in coroutines.Where(c => c.owner == m)) c.done = true;
+            coroutines.RemoveAll(c => c.owner == m);
         }
 
         internal static void Advance(Coroutine c)
@@ -137,7 +143,7 @@ namespace UnityEngine
             {
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
-                if (c is MonoBehaviour m) { behaviours.Remove(m); coroutines.RemoveAll(k => k.owner == m && (k.done = true)); }
+                if (c is MonoBehaviour m) { behaviours.Remove(m); StopCoroutines(m); }
             }
         }
 
