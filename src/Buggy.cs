@@ -83,7 +83,7 @@ public class Buggy : MonoBehaviour
         }
 
         // GameManager learns of the wreck 4 s after the tank is hit.
-        if (wrecked && Time.time > wreckedTimer)
+        if (wrecked && Time.time > wreckedTimer && !demo)
         {
             gameManagerScr.wrecked = true;
         }
@@ -130,7 +130,7 @@ public class Buggy : MonoBehaviour
         if (volume > 1.0f) { volume = 1.0f; }
         engineSFX.volume = volume;
 
-        if (active)
+        if (active && !demo)
         {
             gameManagerScr.playerSpeed = rB.velocity.magnitude;
             gameManagerScr.playerRot = transform.rotation.eulerAngles.z;

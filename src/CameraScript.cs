@@ -102,14 +102,16 @@ public class CameraScript : MonoBehaviour
     IEnumerator Quake()
     {
         // The shake amplitude drops by a fixed amount each step. quakeAmt 2, quakeTime 1 and
-        // quakeStep 0.1 give 10 steps of 0.2.
+        // quakeStep 0.1 give 10 steps of 0.2; quakeAmt itself is kept for the next quake.
+        float amt = quakeAmt;
         float step = quakeAmt / (quakeTime / quakeStep);
         for (int i = 0; i < quakeTime / quakeStep; i++)
         {
-            shake = new Vector3(Random.Range(-quakeAmt, quakeAmt), Random.Range(-quakeAmt, quakeAmt), 0.0f);
-            quakeAmt -= step;
+            shake = new Vector3(Random.Range(-amt, amt), Random.Range(-amt, amt), 0.0f);
+            amt -= step;
             yield return new WaitForSeconds(quakeStep);
         }
+        shake = Vector3.zero;
     }
 
     public void SmoothTrigger()

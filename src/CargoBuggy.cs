@@ -57,7 +57,7 @@ public class CargoBuggy : MonoBehaviour
         if (!demo)
         {
             // In demo mode no GameManager is looked up, so gameManagerScr stays null and every
-            // path that reads it must be gated by !demo or by active.
+            // path that reads it must be gated by !demo.
             gameManagerScr = GameObject.Find("GameManager").GetComponent<GameManager>();
         }
 
@@ -204,7 +204,7 @@ public class CargoBuggy : MonoBehaviour
 
         // Only the active vehicle reports, so two vehicles in one scene do not overwrite each
         // other's speed and tilt.
-        if (active)
+        if (active && !demo)
         {
             gameManagerScr.playerSpeed = rB.velocity.magnitude;
             gameManagerScr.playerRot = transform.rotation.eulerAngles.z;
@@ -291,11 +291,11 @@ public class CargoBuggy : MonoBehaviour
 
             if (door[0].GetComponent<HingeJoint2D>() || door[1].GetComponent<HingeJoint2D>())
             {
-                doorOpenSFXObj.SetActive(false);
+                doorCloseSFXObj.SetActive(false);
 
                 if (sound)
                 {
-                    doorOpenSFXObj.SetActive(true);
+                    doorCloseSFXObj.SetActive(true);
                 }
 
             }
@@ -353,7 +353,7 @@ public class CargoBuggy : MonoBehaviour
     {
         if (v == "body")
         {
-            gameManagerScr.wrecked = true;
+            if (!demo) { gameManagerScr.wrecked = true; }
 
             wrecked = true;
         }

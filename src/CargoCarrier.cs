@@ -73,7 +73,7 @@ public class CargoCarrier : MonoBehaviour
 
     void Awake()
     {
-        // In demo mode gameManagerScr stays null; all uses of it are gated behind active or !demo.
+        // In demo mode gameManagerScr stays null; all uses of it are gated behind !demo.
         if (!demo)
         {
             gameManagerScr = GameObject.Find("GameManager").GetComponent<GameManager>();
@@ -340,7 +340,7 @@ public class CargoCarrier : MonoBehaviour
 
 
 
-        if (active)
+        if (active && !demo)
         {
             // Speed is taken from the right engine body only, which assumes both bodies move
             // together.
@@ -435,11 +435,11 @@ public class CargoCarrier : MonoBehaviour
 
             if (door[0].GetComponent<HingeJoint2D>() || door[1].GetComponent<HingeJoint2D>())
             {
-                doorOpenSFXObj.SetActive(false);
+                doorCloseSFXObj.SetActive(false);
 
                 if (sound)
                 {
-                    doorOpenSFXObj.SetActive(true);
+                    doorCloseSFXObj.SetActive(true);
                 }
 
             }
@@ -592,7 +592,7 @@ public class CargoCarrier : MonoBehaviour
     {
         if (v == "body")
         {
-            gameManagerScr.wrecked = true;
+            if (!demo) { gameManagerScr.wrecked = true; }
 
             wrecked = true;
         }

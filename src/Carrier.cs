@@ -136,10 +136,10 @@ public class Carrier : MonoBehaviour
 			}
 		}
 		
-		if(Input.GetKeyDown("n"))
+		if(Input.GetKeyDown("n") && active == true && landerObj)
 			OperateClamps("clamp");
 	
-		if(Input.GetKeyDown("m"))
+		if(Input.GetKeyDown("m") && active == true && landerObj)
 			OperateClamps("unclamp");	
 	
 		if(footReady == false && Time.time > footTimer)
@@ -307,7 +307,7 @@ public class Carrier : MonoBehaviour
         }
 
 		// Speed is read from the right engine body, not the carrier's own rigidbody.
-		if(active == true)
+		if(active == true && demo == false)
 		{
 			gameManagerScr.playerSpeed = rhsEngineRB.velocity.magnitude;
 			gameManagerScr.playerRot = transform.rotation.eulerAngles.z;
@@ -403,11 +403,10 @@ public class Carrier : MonoBehaviour
 			
 			if(door[0].GetComponent<SliderJoint2D>() || door[1].GetComponent<SliderJoint2D>())
 			{
-				// Closing reuses the open sound object.
-				doorOpenSFXObj.SetActive(false);
+				doorCloseSFXObj.SetActive(false);
 				
 				if(sound == true)
-					doorOpenSFXObj.SetActive(true);
+					doorCloseSFXObj.SetActive(true);
 			}
 			
 			if(door[0].GetComponent<SliderJoint2D>())
@@ -571,14 +570,16 @@ public class Carrier : MonoBehaviour
 	/// </summary>
 	public void DamageReceiver(string v)
 	{
-		gameManagerScr.damaged = true;
+		if(demo == false)
+			gameManagerScr.damaged = true;
 		
 		if(v == "mainEngine")
 			mainEngineDamage = true;
 		
 		if(v == "body")
 		{
-			gameManagerScr.wrecked = true;
+			if(demo == false)
+				gameManagerScr.wrecked = true;
 			wrecked = true;
 		}
 	}

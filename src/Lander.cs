@@ -53,7 +53,7 @@ public class Lander : MonoBehaviour
     void Start()
     {
         // In demo mode gameManagerScr stays null, so Update skips control and the GameManager
-        // calls must not run; a wreck in demo would throw at the gameManagerScr.wrecked line.
+        // calls must not run.
         if (!demo)
         {
             gameManagerScr = GameObject.Find("GameManager").GetComponent<GameManager>();
@@ -160,7 +160,7 @@ public class Lander : MonoBehaviour
         {
             bodyObj.SetActive(false);
             explodeObj.SetActive(true);
-            gameManagerScr.wrecked = true;
+            if (!demo) { gameManagerScr.wrecked = true; }
         }
     }
 
@@ -252,8 +252,8 @@ public class Lander : MonoBehaviour
             {
                 lhsThrusterPS[i].Play();
             }
-            // Both thrusters share thrusterSFXObj, so stopping one side's sound also silences it
-            // for the other side.
+            // Both thrusters share thrusterSFXObj, so stopping one side keeps it on while the other
+            // side fires.
             thrusterSFXObj.SetActive(true);
         }
         if (!lhsThruster && lhsThrusterPS[0].isEmitting)
@@ -262,7 +262,7 @@ public class Lander : MonoBehaviour
             {
                 lhsThrusterPS[i].Stop();
             }
-            thrusterSFXObj.SetActive(false);
+            thrusterSFXObj.SetActive(rhsThruster);
         }
 
         if (rhsThruster && !rhsThrusterPS[0].isEmitting)
@@ -279,10 +279,10 @@ public class Lander : MonoBehaviour
             {
                 rhsThrusterPS[i].Stop();
             }
-            thrusterSFXObj.SetActive(false);
+            thrusterSFXObj.SetActive(lhsThruster);
         }
 
-        if (active)
+        if (active && !demo)
         {
             gameManagerScr.playerSpeed = rB.velocity.magnitude;
             gameManagerScr.playerRot = transform.rotation.eulerAngles.z;
@@ -307,7 +307,7 @@ public class Lander : MonoBehaviour
     /// </summary>
     public void DamageReceiver(string v)
     {
-        gameManagerScr.damaged = true;
+        if (!demo) { gameManagerScr.damaged = true; }
         if (v == "mainEngine")
         {
             mainEngineDamage = true;

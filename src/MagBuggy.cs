@@ -138,7 +138,7 @@ public class MagBuggy : MonoBehaviour
             fuel = 0;
         }
 
-        if(wrecked)
+        if(wrecked && !demo)
         {
             if(Time.time > wreckedTimer)
             {
@@ -196,7 +196,7 @@ public class MagBuggy : MonoBehaviour
         engineSFX.volume = average;
 
 
-        if (active)
+        if (active && !demo)
         {
             gameManagerScr.playerSpeed = rB.velocity.magnitude;
             gameManagerScr.playerRot = transform.rotation.eulerAngles.z;

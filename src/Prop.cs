@@ -17,7 +17,7 @@ public class Prop : MonoBehaviour
             explosionObj.SetActive(true);
         }
 
-        if (impactedObj != null)
+        if (impactedObj != null && impactedObj.rigidbody != null)
         {
             impactedObj.rigidbody.AddForce((impactedObj.transform.position - transform.position) * 100f);
         }

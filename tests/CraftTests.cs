@@ -186,8 +186,13 @@ public class CraftTests : SceneTest
     [Fact]
     public void CargoBuggyDoorsToggleOnceACooldownAndBodyDamageWrecks()
     {
-        CargoBuggy b = null;
-        Play(() => { b = Craft<CargoBuggy>("CargoBuggy"); b.speed = 200; b.fuelBurn = 1; return new[] { b.gameObject }; });
+        CargoBuggy b = null, demo = null;
+        Play(() =>
+        {
+            b = Craft<CargoBuggy>("CargoBuggy"); b.speed = 200; b.fuelBurn = 1;
+            demo = Craft<CargoBuggy>("DemoBuggy"); demo.demo = true; demo.speed = 200;
+            return new[] { b.gameObject };
+        });
         Hold("a", 0.2f);
         Assert.Equal(-200, Motor(b.wheelObj[1]));
         Engine.Press("h");
@@ -206,6 +211,11 @@ public class CraftTests : SceneTest
 
         b.DamageReceiver("wheel");
         Assert.False(GM.wrecked);
+        // A demo buggy has no GameManager to report to, made active or wrecked.
+        demo.SendMessage("Activate", true);
+        Engine.Run(0.1f);
+        demo.DamageReceiver("body");
+        Assert.False(GM.wrecked);
         b.DamageReceiver("body");
         Assert.True(GM.wrecked);
     }
@@ -213,12 +223,14 @@ public class CraftTests : SceneTest
     [Fact]
     public void CarrierEnginesFeetDoorsClampsOverrideAndDamage()
     {
-        Carrier c = null;
+        Carrier c = null, other = null;
         Play(() =>
         {
             c = Craft<Carrier>("Carrier");
             c.enginePower = 10; c.engineBias = 1.5f; c.fuelBurn = 0.05f;
             c.landerObj = Part("Carried", null);
+            other = Craft<Carrier>("OtherCarrier");
+            other.landerObj = Part("OtherCarried", null);
             return new[] { c.gameObject };
         });
         Engine.Press("a");
@@ -242,6 +254,8 @@ public class CraftTests : SceneTest
 
         Tap("n");
         Assert.False(c.landerObj.activeSelf);
+        // The keys work the active carrier's clamps only.
+        Assert.True(other.landerObj.activeSelf);
         Rigidbody2D body = c.GetComponent<Rigidbody2D>();
         body.velocity = new Vector2(3, -1);
         body.angularVelocity = 5;
@@ -252,6 +266,10 @@ public class CraftTests : SceneTest
         Assert.Equal(5, c.landerObj.GetComponent<Rigidbody2D>().angularVelocity);
         Assert.Equal(c.landerPositionObj.transform.position.ToString(), c.landerObj.transform.position.ToString());
         Assert.Equal(c.transform.rotation.eulerAngles.z, c.landerObj.transform.rotation.eulerAngles.z, 3);
+        GameObject carried = c.landerObj;
+        c.landerObj = null;
+        Tap("n");
+        Assert.True(carried.activeSelf);
 
         c.DamageReceiver("mainEngine");
         Hold("s", 0.2f);
@@ -267,8 +285,13 @@ public class CraftTests : SceneTest
     [Fact]
     public void CargoCarrierEnginesFeetDoorsAndBodyDamage()
     {
-        CargoCarrier c = null;
-        Play(() => { c = Craft<CargoCarrier>("CargoCarrier"); c.enginePower = 10; c.fuelBurn = 0.05f; return new[] { c.gameObject }; });
+        CargoCarrier c = null, demo = null;
+        Play(() =>
+        {
+            c = Craft<CargoCarrier>("CargoCarrier"); c.enginePower = 10; c.fuelBurn = 0.05f;
+            demo = Craft<CargoCarrier>("DemoCarrier"); demo.demo = true;
+            return new[] { c.gameObject };
+        });
         Hold("d", 1);
         Assert.True(c.rhsBodyObj.GetComponent<Rigidbody2D>().velocity.y > 0);
         Assert.Equal(0, c.lhsBodyObj.GetComponent<Rigidbody2D>().velocity.y);
@@ -280,6 +303,8 @@ public class CraftTests : SceneTest
         Assert.True(c.footCloseSFXObj.activeSelf);
         Hold("h", 0.2f);
         Assert.Equal(-10, Motor(c.door[0]));
+        demo.DamageReceiver("body");
+        Assert.False(GM.wrecked);
         c.DamageReceiver("body");
         Assert.True(GM.wrecked);
         Hold("d", 0.2f);
@@ -364,5 +389,14 @@ public class CraftTests : SceneTest
         Assert.False(p.disableObj[0].activeSelf);
         Engine.Run(0.1f);
         Assert.True(hitter.GetComponent<Rigidbody2D>().velocity.x > 0);
+
+        // Hit first by the ground, which has no body to push, it still hides its parts.
+        Prop grounded = Obj("GroundedProp").AddComponent<Prop>();
+        grounded.explosionObj = Obj("Boom2", grounded.gameObject, false);
+        grounded.disableObj = new[] { Obj("Crate2", grounded.gameObject) };
+        Engine.Step();
+        grounded.SendMessage("OnCollisionEnter2D", new Collision2D(Obj("Ground2")));
+        grounded.SendMessage("OnJointBreak2D", grounded.gameObject.AddComponent<HingeJoint2D>());
+        Assert.False(grounded.disableObj[0].activeSelf);
     }
 }

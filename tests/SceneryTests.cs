@@ -36,17 +36,26 @@ public class SceneryTests : SceneTest
         cs.quakeAmt = 2; cs.quakeTime = 1; cs.quakeStep = 0.1f;
         GameObject quake = Obj("Quake", null, false);
         quake.AddComponent<ActionQuake>().nextObj = Obj("AfterQuake", null, false);
-        Begin(quake);
-        float shake = 0;
-        for (int i = 0; i < 30; i++)
+        float Shake()
         {
-            Engine.Step();
-            shake += Mathf.Abs(cam.position.y - Find("Lander").transform.position.y - 10);
+            float shake = 0;
+            for (int i = 0; i < 30; i++)
+            {
+                Engine.Step();
+                shake += Mathf.Abs(cam.position.y - Find("Lander").transform.position.y - 10);
+            }
+            return shake;
         }
-        Assert.True(shake > 1);
+        Begin(quake);
+        Assert.True(Shake() > 1);
         Engine.Run(0.6f);
-        Assert.True(cs.quakeAmt < 0.01f);
         Assert.True(Find("AfterQuake").activeSelf);
+
+        // A second quake in the scene shakes as hard as the first.
+        GameObject again = Obj("QuakeAgain", null, false);
+        again.AddComponent<ActionQuake>();
+        Begin(again);
+        Assert.True(Shake() > 1);
     }
 
     [Fact]
