@@ -101,14 +101,14 @@ public class Carrier : MonoBehaviour
 		if(mainEngineOverride == true)
 			mainEngine = true;
 		
-		bool a = false;
+		bool controlsActive = false;
 
 		if(demo == false)
-			a = gameManagerScr.controlsActive;
+			controlsActive = gameManagerScr.controlsActive;
 
-		// gameManagerScr is only looked up when demo is false; this guard depends on a staying
-		// false in demo mode.
-		if(active == true && a == true && wrecked == false)
+		// gameManagerScr is only looked up when demo is false; this guard depends on controlsActive
+		// staying false in demo mode.
+		if(active == true && controlsActive == true && wrecked == false)
 		{
 			gameManagerScr.fuel = fuel;
 
@@ -178,27 +178,27 @@ public class Carrier : MonoBehaviour
 			
 			if(hit.collider != null)
 			{
-				float d = Vector2.Distance(lhsEnginePos.position, hit.point);
+				float hitDist = Vector2.Distance(lhsEnginePos.position, hit.point);
 				
 				lhsEngineScatterObj.transform.position = hit.point;
 				
 				// Scatter scale falls off linearly with engine height: 10 units above ground gives
 				// (40-10)/30 = 1, 25 gives 0.5, and past 40 the scale goes negative while emission
 				// stops.
-				float dist = (40f - d) / 30f;
+				float scatterScale = (40f - hitDist) / 30f;
 				
 				for(int i = 0; i < lhsEngineScatterObj.transform.childCount; i++)
-					lhsEngineScatterObj.transform.GetChild(i).transform.localScale = new Vector3(dist, dist, dist);
+					lhsEngineScatterObj.transform.GetChild(i).transform.localScale = new Vector3(scatterScale, scatterScale, scatterScale);
 				
 				// Only the first scatter system is polled; all children are assumed to start and
 				// stop together, so the array must hold at least one child.
-				if(d < 40f && lhsEngineScatterPS[0].isEmitting == false)
+				if(hitDist < 40f && lhsEngineScatterPS[0].isEmitting == false)
 				{
 					for(int i = 0; i < lhsEngineScatterObj.transform.childCount; i++)
 						lhsEngineScatterPS[i].Play();
 				}
 
-				if(d > 40f && lhsEngineScatterPS[0].isEmitting == true)
+				if(hitDist > 40f && lhsEngineScatterPS[0].isEmitting == true)
 				{
 					for(int i = 0; i < lhsEngineScatterObj.transform.childCount; i++)
 						lhsEngineScatterPS[i].Stop();
@@ -235,22 +235,22 @@ public class Carrier : MonoBehaviour
 			
 			if(hit.collider != null)
 			{
-				float d = Vector2.Distance(rhsEnginePos.position, hit.point);
+				float hitDist = Vector2.Distance(rhsEnginePos.position, hit.point);
 				
 				rhsEngineScatterObj.transform.position = hit.point;
 
-				float dist = (40f - d) / 30f;
+				float scatterScale = (40f - hitDist) / 30f;
 				
 				for(int i = 0; i < rhsEngineScatterObj.transform.childCount; i++)
-					rhsEngineScatterObj.transform.GetChild(i).transform.localScale = new Vector3(dist, dist, dist);
+					rhsEngineScatterObj.transform.GetChild(i).transform.localScale = new Vector3(scatterScale, scatterScale, scatterScale);
 				
-				if(d < 40f && rhsEngineScatterPS[0].isEmitting == false)
+				if(hitDist < 40f && rhsEngineScatterPS[0].isEmitting == false)
 				{
 					for(int i = 0; i < rhsEngineScatterObj.transform.childCount; i++)
 						rhsEngineScatterPS[i].Play();
 				}
 
-				if(d > 40f && rhsEngineScatterPS[0].isEmitting == true)
+				if(hitDist > 40f && rhsEngineScatterPS[0].isEmitting == true)
 				{
 					for(int i = 0; i < rhsEngineScatterObj.transform.childCount; i++)
 						rhsEngineScatterPS[i].Stop();

@@ -92,15 +92,15 @@ public class Lander : MonoBehaviour
         lhsThruster = false;
         mainEngine = false;
         rhsThruster = false;
-        bool a = false;
+        bool controlsActive = false;
 
         if (!demo)
         {
-            a = gameManagerScr.controlsActive;
+            controlsActive = gameManagerScr.controlsActive;
             
         }
 
-        if (active && a)
+        if (active && controlsActive)
         {
             // Fuel is reported before this frame's burn, so the display lags one frame behind.
             gameManagerScr.fuel = fuel;
