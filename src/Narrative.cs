@@ -10,7 +10,7 @@ public class Narrative : MonoBehaviour
     public float textSpeed;
     public float textStartDelay;
 
-    private AudioSource screadSfx;
+    private AudioSource typingSfx;
     private Text text;
     private float textTime;
     private int textCount;
@@ -22,7 +22,7 @@ public class Narrative : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        screadSfx = GetComponent<AudioSource>();
+        typingSfx = GetComponent<AudioSource>();
         text = GetComponent<Text>();
         textTime = Time.time + textStartDelay;
 
@@ -36,7 +36,7 @@ public class Narrative : MonoBehaviour
         // cannot type any faster.
         if (playSound && textCount < textData.Length && Time.time > textTime)
         {
-            screadSfx.Play();
+            typingSfx.Play();
             text.text += textData[textCount];
             // A comma adds a 0.5 s pause on top of textSpeed.
             if (textData[textCount].ToString() == ","){ textTime += textComma; }
