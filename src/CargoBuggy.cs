@@ -181,7 +181,6 @@ public class CargoBuggy : MonoBehaviour
 
         for (int i = 0; i < wheelObj.Length; i++)
         {
-            JointMotor2D motor = wheelJoint[i].motor;
             wheelSpin += wheelObj[i].GetComponent<Rigidbody2D>().angularVelocity;
         }
 

@@ -183,7 +183,6 @@ public class MagBuggy : MonoBehaviour
 
         for (int i = 0; i < wheelObj.Length; i++)
         {
-            JointMotor2D motor = wheelJoint[i].motor;
             average += wheelObj[i].GetComponent<Rigidbody2D>().angularVelocity;
         } 
 
