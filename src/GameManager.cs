@@ -107,7 +107,7 @@ public class GameManager : MonoBehaviour
 
             Debug.Log("GameManager europaLevel = " + GameData.gD.europaLevel);
 
-            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("StartEuropaLvl_" + GameData.gD.europaLevel, (float)GameData.gD.europaLevel);
+            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("StartEuropaLvl_" + GameData.gD.europaLevel, GameData.gD.europaLevel);
         }
         if (currentSceneName.Substring(0, 4) == "LvlG")
         {
@@ -121,7 +121,7 @@ public class GameManager : MonoBehaviour
 
             Debug.Log("GameManager ganymedeLevel = " + GameData.gD.ganymedeLevel);
 
-            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("StartGanymedeLvl_" + GameData.gD.ganymedeLevel, (float)GameData.gD.ganymedeLevel);
+            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("StartGanymedeLvl_" + GameData.gD.ganymedeLevel, GameData.gD.ganymedeLevel);
         }
 
         // Plays are counted on every scene start, restarts included, so the video ad is tried from
@@ -201,11 +201,11 @@ public class GameManager : MonoBehaviour
 
         if (GameData.gD.moon == "europa")
         {
-            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("BtnRestartEuropaLvl_" + GameData.gD.europaLevel, (float)GameData.gD.europaLevel);
+            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("BtnRestartEuropaLvl_" + GameData.gD.europaLevel, GameData.gD.europaLevel);
         }
         if (GameData.gD.moon == "ganymede")
         {
-            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("BtnRestartGanymedeLvl_" + GameData.gD.ganymedeLevel, (float)GameData.gD.ganymedeLevel);
+            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("BtnRestartGanymedeLvl_" + GameData.gD.ganymedeLevel, GameData.gD.ganymedeLevel);
         }
     }
 
@@ -241,7 +241,7 @@ public class GameManager : MonoBehaviour
     {
         Debug.Log("remove ads btn press");
         GameData.gD.HideBannerA();
-        GameAnalyticsSDK.GameAnalytics.NewDesignEvent("BtnRemoveAdsEuropa", (float)GameData.gD.europaLevel);
+        GameAnalyticsSDK.GameAnalytics.NewDesignEvent("BtnRemoveAdsEuropa", GameData.gD.europaLevel);
         Purchaser.iap.BuyIapAds();
     }
 
